@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class KnifeSinMovement : MonoBehaviour {
+public class TrailSinMovement : MonoBehaviour {
     public float amplitude = 2, frequency = 0.5f;
 
     private float _frequency, phase;
@@ -14,6 +14,8 @@ public class KnifeSinMovement : MonoBehaviour {
     float timeSinceStart;
 
     public bool allowMovement;
+
+    public bool knifegreen;
 
     void Start() {
         this.knife = GameObject.FindGameObjectWithTag("Knife");
@@ -64,5 +66,18 @@ public class KnifeSinMovement : MonoBehaviour {
         float old_phase = Time.timeSinceLevelLoad * this.frequency % (2 * Mathf.PI);
         this.phase = new_phase - old_phase;
         this._frequency = this.frequency;
+    }
+
+    /// <summary>
+    /// Colours the aim and the wire by where the knife landed against the end of the remaining
+    /// platform: green up to 1.3 short of it, yellow further short, red past it.
+    /// </summary>
+    public void UpdateColorIndicators() {
+        KnifeControl kc = this.knife.GetComponent<KnifeControl>();
+        float dif = kc.previousCutPos + kc.widthLeft - this.knife.transform.position.x;
+        this.knifegreen = dif > 0 && dif <= 1.3f;
+        Color color = this.knifegreen ? new Color(0, 1, 0) : dif > 1.3f ? new Color(1, 0.92f, 0.016f) : new Color(1, 0, 0);
+        this.knifeAim.GetComponent<MeshRenderer>().material.color = color;
+        this.knifeWire.GetComponent<MeshRenderer>().material.color = color;
     }
 }
