@@ -141,10 +141,11 @@ public class GameManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only PlayerPrefs is updated; the privacyPolicyAccepted field keeps its old value until the
-    /// next load.
+    /// Updates both PlayerPrefs and the privacyPolicyAccepted field, so the panel stays closed
+    /// for the rest of the session too.
     /// </summary>
     public void SetPrivacyPolicyAccepted() {
+        privacyPolicyAccepted = true;
         PlayerPrefs.SetInt("privacyPolicyAccepted", 1);
     }
 
