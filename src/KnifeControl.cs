@@ -182,6 +182,7 @@ public class KnifeControl : MonoBehaviour {
         this.currPlatformIdx++;
         // Throws once currPlatformIdx runs past the end of platforms.
         this.currentPlatform = this.platforms[this.currPlatformIdx];
+        this.s_psm.ChangeBgColor(this.currentPlatform.GetComponent<App.Base>().color);
         this.s_sp.SetNextMaxCutLinePos();
         this.s_psm.currScore++;
         if (this.s_psm.currScore % 10 == 0) {

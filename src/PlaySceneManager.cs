@@ -577,7 +577,7 @@ public class PlaySceneManager : MonoBehaviour
         }
 
         // Stored only when the fade ends; an interrupted fade never stores its target.
-        GameManager.instance.SetLastBgColor(toColorStr);
+        GameManager.instance.SetLastBgColor(GameManager.instance.GetBackground(toColorStr));
     }
 
 
