@@ -60,10 +60,9 @@ public class TrailSinMovement : MonoBehaviour {
     /// </summary>
     public void CalcNewFreq() {
         //(time + phase1) equals to (time + phase2), solve phase2
-        float new_phase = (Time.timeSinceLevelLoad * this._frequency + this.phase) % (2 * Mathf.PI);
-        // Uses timeSinceLevelLoad while Update advances timeSinceStart, so the two clocks can
-        // differ.
-        float old_phase = Time.timeSinceLevelLoad * this.frequency % (2 * Mathf.PI);
+        float new_phase = (this.timeSinceStart * this._frequency + this.phase) % (2 * Mathf.PI);
+        // Uses the same clock as Update, so the angle is the same on both sides of the change.
+        float old_phase = this.timeSinceStart * this.frequency % (2 * Mathf.PI);
         this.phase = new_phase - old_phase;
         this._frequency = this.frequency;
     }
