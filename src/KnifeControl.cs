@@ -93,7 +93,7 @@ public class KnifeControl : MonoBehaviour {
     }
 
     //check if the knife pos is within 1.3 unit error of the target end position
-    bool WithinErrorRange(float _maxCutLineXPos, float _cutPos) {
+    internal bool WithinErrorRange(float _maxCutLineXPos, float _cutPos) {
         float dif = _maxCutLineXPos - _cutPos;
         // Only a cut landing short of the target by up to 1.3 counts as perfect; landing exactly
         // on it or past it does not.

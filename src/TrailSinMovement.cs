@@ -73,9 +73,9 @@ public class TrailSinMovement : MonoBehaviour {
     /// </summary>
     public void UpdateColorIndicators() {
         KnifeControl kc = this.knife.GetComponent<KnifeControl>();
-        float dif = kc.previousCutPos + kc.widthLeft - this.knife.transform.position.x;
-        this.knifegreen = dif > 0 && dif <= 1.3f;
-        Color color = this.knifegreen ? new Color(0, 1, 0) : dif > 1.3f ? new Color(1, 0.92f, 0.016f) : new Color(1, 0, 0);
+        float target = kc.previousCutPos + kc.widthLeft, cutPos = this.knife.transform.position.x;
+        this.knifegreen = kc.WithinErrorRange(target, cutPos);
+        Color color = this.knifegreen ? new Color(0, 1, 0) : target > cutPos ? new Color(1, 0.92f, 0.016f) : new Color(1, 0, 0);
         this.knifeAim.GetComponent<MeshRenderer>().material.color = color;
         this.knifeWire.GetComponent<MeshRenderer>().material.color = color;
     }
