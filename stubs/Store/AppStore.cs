@@ -21,8 +21,9 @@ namespace Store {
         public static void Initialize(Action<string> productPaid) => onPaid = productPaid;
 
         public static void Purchase(string productId) {
-            Console.WriteLine("store purchase " + productId + (paid.Contains(productId) ? ": paid" : ": not paid"));
-            if (paid.Contains(productId)) {
+            bool isPaid = paid.Contains(productId);
+            Console.WriteLine("store purchase " + productId + (isPaid ? ": paid" : ": not paid"));
+            if (isPaid) {
                 onPaid(productId);
             }
         }
