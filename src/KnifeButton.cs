@@ -41,6 +41,7 @@ public class KnifeButton : MonoBehaviour {
             // Forces a disk write so the purchase and the diamond deduction are not lost if the
             // app is killed.
             PlayerPrefs.Save();
+            GameObject.Find("MainMenuControl").GetComponent<MainMenuControl>().RefreshUI();
             GameObject.Find("MainMenuControl").GetComponent<MainMenuControl>().CloseKnifeSkinsPanel();
         } else {
             GameObject.Find("MainMenuControl").GetComponent<MainMenuControl>().knifeSkinsPanel.transform.Find("AdForDiamondsButton").GetComponent<FlashImage>().FlashOnce();

@@ -95,6 +95,7 @@ public class MenuTests : World {
         Host.Click("KnifeSkinsButton");
         Host.Click("Knife2");
         Assert.Equal(0, Manager.diamonds);
+        Assert.Equal("0", Get<Text>("DiamondsText").text);
         Assert.Equal("2", Manager.activeKnife);
         Assert.True(Obj("Skin2").activeSelf);
         Host.Reset();
