@@ -241,11 +241,14 @@ public class PlaySceneManager : MonoBehaviour
     {
         scoreText.text = currScore.ToString();
 
-        // Back on Android closes the round through GameOver so score and gems are saved, then
-        // leaves at once without the exit animation.
+        // Back on Android closes the round through GameOver so score and gems are saved, unless
+        // the round is already over, then leaves at once without the exit animation.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            GameOver();
+            if (!gameOver)
+            {
+                GameOver();
+            }
             SceneManager.LoadScene("MainMenu");
         }
 

@@ -174,6 +174,8 @@ public class GameTests : World {
         Host.Click("AdForDiamondsButton");
         Assert.Equal("26", Get<Text>("Text").text);
         Assert.Equal("+ 20", Get<Text>("GameOverPlusOneText").text);
+        Host.Key(KeyCode.Escape);
+        Assert.Equal(26, PlayerPrefs.GetInt("Diamonds"));
     }
 
     [Theory]
