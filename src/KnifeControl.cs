@@ -197,11 +197,11 @@ public class KnifeControl : MonoBehaviour {
     void InstantiateSlice(float _startPos, float _endPos, float _length, int perfectCutCount, GameObject linkedBase) {
         GameObject interpolatedSlice;
         if (this.sliceFlipped) {
-            interpolatedSlice = (GameObject)Instantiate(
+            interpolatedSlice = Instantiate(
                     this.sliceObj270);
             this.sliceFlipped = false;
         } else {
-            interpolatedSlice = (GameObject)Instantiate(
+            interpolatedSlice = Instantiate(
                 this.sliceObj90);
             this.sliceFlipped = true;
         }
