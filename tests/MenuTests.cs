@@ -177,10 +177,7 @@ public class MenuTests : World {
 
     [Fact]
     public void PlayLoadsTheGame() {
-        ToMenu();
-        Host.Click("AcceptButton");
-        Host.Click("PlayButton");
-        Host.Wait(0.7f);
+        ToGame();
         Assert.Equal("Game", ActiveScene);
     }
 
